@@ -141,12 +141,12 @@ namespace WinClient
                                 // (11 - 7) / 2 = 2, the third day of the range.
                                 var fecha = desde.AddDays((j - 7) / 2);
 
-                                // Matches on full DateTime equality, so the service's fecha must
+                                // Matches on full DateTime equality, so the service's Fecha must
                                 // carry the same time of day as desde, which is midnight when
                                 // textDesde holds only a date. First() throws when a day in the
                                 // range has no entry, and the catch block then closes the workbook
                                 // without reaching the Save below.
-                                var fregDia = resumenDiario.Where(rd => rd.fecha == fecha).First();
+                                var fregDia = resumenDiario.Where(rd => rd.Fecha == fecha).First();
                                 int Registros = (int)fregDia.Registros;
 
                                 // 1900-01-01 stands in for a missing time. Everything below tests

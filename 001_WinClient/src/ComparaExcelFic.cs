@@ -211,7 +211,7 @@ namespace WinClient
             int colect = Int32.Parse(this.textEmpresa.Text.Substring(0, this.textEmpresa.Text.IndexOf(" -")).Trim());
             try
             {
-                if (!AppGlobals.currentToken.Access_Token.Equals(""))
+                if (!Global.AccessToken.Equals(""))
                 {
                     var success = false;
                     int count = 0;
@@ -353,6 +353,18 @@ namespace WinClient
 
             }
             releaseObject(Sheet);
+        }
+
+        /// <summary>
+        /// Pide a apiURL los valores de la columna y escribe el bloque de filas que empieza en j,
+        /// desde la fila 4 de la hoja.
+        /// </summary>
+        private void UpdateTimeColumn(Excel.Worksheet sheet, int col, int j, string apiURL)
+        {
+            httpClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", Global.AccessToken);
+            string[] valores = JsonConvert.DeserializeObject<string[]>(httpClient.GetStringAsync(apiURL).Result);
+            for (int k = j; k < valores.Length && k < j + 32766; k++)
+                sheet.Cells[k + 4, col] = valores[k];
         }
 
         /// <summary>

@@ -38,5 +38,40 @@ namespace WinClient.Properties {
                 return ResourceManager.GetString("client", resourceCulture);
             }
         }
+        
+        internal static global::System.Drawing.Bitmap ClockCalendar {
+            get {
+                object obj = ResourceManager.GetObject("ClockCalendar", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap ClrUsr {
+            get {
+                object obj = ResourceManager.GetObject("ClrUsr", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap exportexcel {
+            get {
+                object obj = ResourceManager.GetObject("exportexcel", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap import {
+            get {
+                object obj = ResourceManager.GetObject("import", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap Importar {
+            get {
+                object obj = ResourceManager.GetObject("Importar", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
     }
 }
