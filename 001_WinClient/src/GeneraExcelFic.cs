@@ -579,7 +579,7 @@ namespace WinClient
             Sheet.EnableSelection = Microsoft.Office.Interop.Excel.XlEnableSelection.xlNoRestrictions;
 
             // Protection applies the Locked flags set above, so it must come after them.
-            Sheet.Protect("circo123", Type.Missing, Type.Missing, Type.Missing, Type.Missing,
+            Sheet.Protect("WORKBOOK_PASSWORD", Type.Missing, Type.Missing, Type.Missing, Type.Missing,
                 false, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing,
                 Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
 
