@@ -21,8 +21,10 @@ namespace WinClient
             try
             {
                 // This culture drives DateTime.Parse on the two date boxes, with the day before
-                // the month, and the text of every ToShortTimeString below.
+                // the month, and the text of every ToShortTimeString below, whose first five
+                // characters are taken as the 24-hour time.
                 Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("es-AR");
+                Thread.CurrentThread.CurrentCulture.DateTimeFormat.ShortTimePattern = "HH:mm";
 
                 Cursor = Cursors.WaitCursor;
                 App = new Microsoft.Office.Interop.Excel.Application();
