@@ -105,6 +105,21 @@ namespace Tests
             form.Invoke(accion);
         }
 
+        /// <summary>
+        /// Ticks exactly the named employees as a click would: the screen's ItemCheck handler
+        /// keeps each item's own state for the row that is selected.
+        /// </summary>
+        public static void Marcar(CheckedListBox empleados, string[] marcados)
+        {
+            for (int i = 0; i < empleados.Items.Count; i++)
+            {
+                bool marcar = marcados.Contains(empleados.Items[i].ToString());
+                if (empleados.GetItemChecked(i) == marcar) continue;
+                empleados.SelectedIndex = i;
+                empleados.SetItemChecked(i, marcar);
+            }
+        }
+
         public static T Campo<T>(object objeto, string nombre)
         {
             for (Type tipo = objeto.GetType(); tipo != null; tipo = tipo.BaseType)
@@ -117,7 +132,7 @@ namespace Tests
 
         public static void Esperar(Func<bool> condicion)
         {
-            for (DateTime limite = DateTime.Now.AddSeconds(90); !condicion(); Thread.Sleep(100))
+            for (DateTime limite = DateTime.Now.AddSeconds(60); !condicion(); Thread.Sleep(100))
                 if (DateTime.Now > limite) throw new TimeoutException(string.Join(" | ", Abiertos().Select(f => f.GetType().Name)));
         }
 
@@ -126,7 +141,14 @@ namespace Tests
         /// </summary>
         public void EsperarMensaje(string texto)
         {
-            Esperar(() => { lock (Mensajes) return Mensajes.Remove(Mensajes.FirstOrDefault(m => m.StartsWith(texto))); });
+            try
+            {
+                Esperar(() => { lock (Mensajes) return Mensajes.Remove(Mensajes.FirstOrDefault(m => m.StartsWith(texto))); });
+            }
+            catch (TimeoutException)
+            {
+                throw new TimeoutException("Mensajes: " + string.Join(" | ", Mensajes));
+            }
         }
 
         private static Form[] Abiertos()

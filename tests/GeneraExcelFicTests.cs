@@ -31,13 +31,7 @@ namespace Tests
                 Entorno.Campo<DateTimePicker>(form, "Desde").Value = desde;
                 Entorno.Campo<DateTimePicker>(form, "Hasta").Value = hasta;
                 Entorno.Campo<CheckBox>(form, "checkBox1").Checked = doble;
-                for (int i = 0; i < empleados.Items.Count; i++)
-                {
-                    bool marcar = marcados.Contains(empleados.Items[i].ToString());
-                    if (empleados.GetItemChecked(i) == marcar) continue;
-                    empleados.SelectedIndex = i;
-                    empleados.SetItemChecked(i, marcar);
-                }
+                Entorno.Marcar(empleados, marcados);
             });
             Entorno.Clic(form, "MakeExcel_Click");
             return form;

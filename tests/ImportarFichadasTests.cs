@@ -52,16 +52,7 @@ namespace Tests
             Form form = entorno.Iniciar("ImportarFichadas");
             CheckedListBox empleados = Entorno.Campo<CheckedListBox>(form, "ChkLegajos");
             Entorno.Esperar(() => empleados.Items.Count == 3);
-            Entorno.En(form, () =>
-            {
-                for (int i = 0; i < empleados.Items.Count; i++)
-                {
-                    bool marcar = marcados.Contains(empleados.Items[i].ToString());
-                    if (empleados.GetItemChecked(i) == marcar) continue;
-                    empleados.SelectedIndex = i;
-                    empleados.SetItemChecked(i, marcar);
-                }
-            });
+            Entorno.En(form, () => Entorno.Marcar(empleados, marcados));
             return form;
         }
 
