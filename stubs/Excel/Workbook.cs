@@ -66,10 +66,9 @@ namespace Microsoft.Office.Interop.Excel
         public int Count => libro.Libro.Worksheets.Count;
 
         /// <summary>
-        /// By name ("Sheet2") or by position from 1. An unknown name throws.
+        /// By name ("Sheet2"). An unknown name throws.
         /// </summary>
-        public Worksheet this[object Index] =>
-            new Worksheet(libro, Index is string nombre ? libro.Libro.Worksheet(nombre) : libro.Libro.Worksheet(System.Convert.ToInt32(Index)));
+        public Worksheet this[object Index] => new Worksheet(libro, libro.Libro.Worksheet((string)Index));
 
         /// <summary>
         /// As in Excel, the new sheet goes before the active one, takes the next default name and
