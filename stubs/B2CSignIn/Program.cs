@@ -33,12 +33,12 @@ namespace B2CSignIn
             string uid = oid + "-" + policy.ToLower();
             string hid = uid + "." + tid;
             long ahora = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-            string vence = (ahora + 8 * 3600).ToString();
+            long vence = ahora + 8 * 3600;
 
             string token = Base64Url("{\"alg\":\"none\",\"typ\":\"JWT\"}") + "." + Base64Url(JsonConvert.SerializeObject(new
             {
                 oid, sub = oid, tid, name = usuario, emails = new[] { usuario }, tfp = policy,
-                aud = clientId, iss = "https://" + env + "/" + tid + "/v2.0/", iat = ahora, exp = long.Parse(vence)
+                aud = clientId, iss = "https://" + env + "/" + tid + "/v2.0/", iat = ahora, exp = vence
             })) + ".";
 
             var cache = new JObject
@@ -55,7 +55,7 @@ namespace B2CSignIn
                 ["AccessToken"] = new JObject { [hid + "-" + env + "-accesstoken-" + clientId + "-" + realm + "-" + config["bfj:ApiScopes"].ToLower()] = JObject.FromObject(new
                 {
                     credential_type = "AccessToken", home_account_id = hid, environment = env, client_id = clientId, realm,
-                    target = config["bfj:ApiScopes"], secret = token, cached_at = ahora.ToString(), expires_on = vence, extended_expires_on = vence
+                    target = config["bfj:ApiScopes"], secret = token, cached_at = ahora.ToString(), expires_on = vence.ToString(), extended_expires_on = vence.ToString()
                 }) },
                 ["RefreshToken"] = new JObject { [hid + "-" + env + "-refreshtoken-" + clientId + "--"] = JObject.FromObject(new
                 {
