@@ -16,8 +16,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// What WinClient needs to run in this process: the test folder as current directory (Global
-    /// reads WinClient.exe.config there), a signed-in user, and the cloud API stand-in serving a copy
+    /// What WinClient needs to run in this process: the test folder as current directory (the
+    /// workbooks and fichadas.mdb go there), a signed-in user, and the cloud API stand-in serving a copy
     /// of datos.json. It closes every MessageBox, keeping its text, and answers an OpenFileDialog
     /// with Archivo.
     /// </summary>

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -23,6 +25,32 @@ namespace Tests
             Assert.Equal(new[] { "Empresa Test", "Otra Empresa" }, empresas.Items.Cast<object>().Select(e => e.ToString()));
             Entorno.Esperar(() => Entorno.Campo<CheckedListBox>(form, "ChkLegajos").Items.Count == 3);
             Entorno.En(form, form.Close);
+        }
+
+        /// <summary>
+        /// Started from another folder, as a shortcut would, WinClient still finds its settings:
+        /// a new AppDomain initialises Global afresh there.
+        /// </summary>
+        [Fact]
+        public void LeeSuConfiguracionDesdeOtraCarpeta()
+        {
+            AppDomain dominio = AppDomain.CreateDomain("otra carpeta", null, new AppDomainSetup { ApplicationBase = Entorno.Carpeta });
+            try
+            {
+                Environment.CurrentDirectory = Path.GetTempPath();
+                dominio.DoCallBack(LeerApiEndpoint);
+                Assert.Equal(Entorno.Global("ApiEndpoint"), dominio.GetData("ApiEndpoint"));
+            }
+            finally
+            {
+                Environment.CurrentDirectory = Entorno.Carpeta;
+                AppDomain.Unload(dominio);
+            }
+        }
+
+        private static void LeerApiEndpoint()
+        {
+            AppDomain.CurrentDomain.SetData("ApiEndpoint", Entorno.Global("ApiEndpoint"));
         }
     }
 }

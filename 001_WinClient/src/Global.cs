@@ -15,10 +15,10 @@ namespace WinClient
     internal static class Global
     {
         /// <summary>
-        /// OpenExeConfiguration reads this path plus ".config", resolved against the working
-        /// directory, so the settings depend on where the process was started.
+        /// OpenExeConfiguration reads this path plus ".config", in the folder of the executable,
+        /// wherever the process was started from.
         /// </summary>
-        public static string exePath = Path.Combine(Environment.CurrentDirectory, "WinClient.exe");   // Tiene el path del .EXE
+        public static string exePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WinClient.exe");   // Tiene el path del .EXE
         public static Configuration myDllConfig = ConfigurationManager.OpenExeConfiguration(exePath);
         public static AppSettingsSection myDllConfigAppSettings = (AppSettingsSection)myDllConfig.GetSection("appSettings");
 
