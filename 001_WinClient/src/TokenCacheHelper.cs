@@ -1,4 +1,5 @@
 using Microsoft.Identity.Client;
+using System;
 using System.IO;
 using System.Security.Cryptography;
 
@@ -15,8 +16,8 @@ namespace WinClient
     internal static class TokenCacheHelper
     {
         // El sistema de cache genera un objeto al cual se le asigna una referencia (path).
-        // Copiado del sample PublicClientWpf -> C:\Windows\Temp
-        public static readonly string CacheFilePath = @"C:\Windows\Temp\WinClient.msalcache.bin";
+        // Cada usuario de Windows tiene el suyo, en su carpeta local de datos de aplicación.
+        public static readonly string CacheFilePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "WinClient.msalcache.bin");
 
         /// <summary>
         /// One lock guards both read and write, so a read never sees a half-written file from this

@@ -64,12 +64,13 @@ namespace B2CSignIn
                 ["AppMetadata"] = new JObject { ["appmetadata-" + env + "-" + clientId] = JObject.FromObject(new { environment = env, client_id = clientId }) }
             };
 
-            // The same file that WinClient's TokenCacheHelper reads, relative to WinClient's folder.
+            // The same file that WinClient's TokenCacheHelper reads, in this user's folders.
             string archivo = (string)Assembly.LoadFrom(Path.Combine(carpeta, "WinClient.exe")).GetType("WinClient.TokenCacheHelper")
                 .GetField("CacheFilePath").GetValue(null);
-            File.WriteAllBytes(Path.Combine(carpeta, archivo),
+            Directory.CreateDirectory(Path.GetDirectoryName(archivo));
+            File.WriteAllBytes(archivo,
                 ProtectedData.Protect(Encoding.UTF8.GetBytes(cache.ToString()), null, DataProtectionScope.CurrentUser));
-            Console.WriteLine("Sesión iniciada para " + usuario + " en " + Path.Combine(carpeta, archivo));
+            Console.WriteLine("Sesión iniciada para " + usuario + " en " + archivo);
         }
 
         private static string Base64Url(string texto)
