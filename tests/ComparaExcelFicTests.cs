@@ -1,8 +1,10 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using ClosedXML.Excel;
 using Microsoft.Office.Interop.Excel;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Tests
@@ -100,15 +102,55 @@ namespace Tests
                 Assert.Equal("13:00 SIN TURNO", Celda(comparada, "N4"));
             }
 
-            // Doble turno: Perez works 08:00-12:00 and 14:20-18:00 against 08:00-12:00 and 14:00-18:00.
-            string doble = Comparar(Desde, true, new[] { "Perez, Juan" }, new[,] { { "08:00", "12:00" }, { "14:00", "18:00" } });
+            // Doble turno: the server fails on Gomez (a punch of hers has no time); Perez, on the two
+            // rows after hers, works 08:00-12:00 and 14:20-18:00 against 08:00-12:00 and 14:00-18:00.
+            string original = File.ReadAllText(entorno.Datos);
+            JObject datos = JObject.Parse(original);
+            ((JArray)datos["Fichadas"]).Add(JObject.Parse("{ 'FicId': 30, 'LegId': 11, 'FicFechora': '', 'FicFecha': '2026-12-01T00:00:00' }"));
+            File.WriteAllText(entorno.Datos, datos.ToString());
+            string doble;
+            try
+            {
+                doble = Comparar(Desde, true, new[] { "Gomez, Ana", "Perez, Juan" }, new[,] { { "08:00", "12:00" }, { "14:00", "18:00" }, { "08:00", "12:00" }, { "14:00", "18:00" } });
+            }
+            finally
+            {
+                File.WriteAllText(entorno.Datos, original);
+            }
+            entorno.EsperarMensaje("Error al contactarse con el servidor de ZentaDor: Internal Server Error");
             using (XLWorkbook libro = new XLWorkbook(doble))
             {
                 IXLWorksheet comparada = libro.Worksheet("Comparada");
                 Assert.Equal(new[] { "08:00", "12:00", "14:20 ENT.TARDE (20 min)", "18:00" },
-                    new[] { "G4", "H4", "G5", "H5" }.Select(c => Celda(comparada, c)));
-                Assert.Equal(new[] { 0.5, 1 }, new[] { "E4", "F4" }.Select(c => comparada.Cell(c).Value.GetNumber()));
+                    new[] { "G6", "H6", "G7", "H7" }.Select(c => Celda(comparada, c)));
+                Assert.Equal(new[] { 0.5, 1 }, new[] { "E6", "F6" }.Select(c => comparada.Cell(c).Value.GetNumber()));
             }
+        }
+
+        /// <summary>
+        /// A workbook whose period Excel keeps as dates, not as text.
+        /// </summary>
+        [Fact]
+        public void AbreUnaPlanillaConFechasDeExcel()
+        {
+            string archivo = Path.Combine(Entorno.Carpeta, "fechas.xlsx");
+            using (XLWorkbook libro = new XLWorkbook())
+            {
+                IXLWorksheet hoja = libro.AddWorksheet("Horarios");
+                hoja.Cell("A1").Value = 1;
+                hoja.Cell("B1").Value = "Empresa Test";
+                hoja.Cell("E1").Value = Desde;
+                hoja.Cell("F1").Value = new DateTime(2026, 12, 14);
+                hoja.Cell("A4").Value = 11;
+                libro.SaveAs(archivo);
+            }
+
+            Form form = entorno.Iniciar("ComparaExcelFic");
+            entorno.Archivo = archivo;
+            Entorno.Clic(form, "btnAbrir_Click_1");
+            Entorno.Esperar(() => Entorno.Campo<TextBox>(form, "textCantidad").Text == "1");
+            Assert.Equal(new[] { "1/12/2026", "14/12/2026" }, new[] { "textDesde", "textHasta" }.Select(t => Entorno.Campo<TextBox>(form, t).Text));
+            Entorno.En(form, form.Close);
         }
     }
 }

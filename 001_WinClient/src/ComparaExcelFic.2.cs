@@ -7,6 +7,7 @@ using System.Drawing;
 using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Headers;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using WinClient.Models;
@@ -495,15 +496,15 @@ namespace WinClient
                                 }
                             }
 
-                            // Skips the employee's second-shift row, which was already filled
-                            // alongside row i.
-                            if (doble) i++;
-
                         }
                         else
                         {
                             MessageBox.Show("Error al contactarse con el servidor de ZentaDor: " + response.ReasonPhrase);
                         }
+
+                        // Skips the employee's second-shift row, which belongs to row i whether or
+                        // not its summary came back.
+                        if (doble) i++;
                     }
                     else
                     {
@@ -544,8 +545,8 @@ namespace WinClient
             }
             catch (Exception ex)
             {
-                // The Win32Exception may arrive directly or wrapped once.
-                Win32Exception win32 = ex as Win32Exception ?? ex.InnerException as Win32Exception;
+                // The COM or Win32 exception may arrive directly or wrapped once.
+                ExternalException win32 = ex as ExternalException ?? ex.InnerException as ExternalException;
                 // Only this error code adds the sheet-name message. The generic message is shown
                 // in every case.
                 if (win32 != null && win32.ErrorCode == -2147352565)
@@ -557,6 +558,12 @@ namespace WinClient
                 try
                 {
                     ((_Workbook)Book).Close();
+                }
+                catch { }
+                // Excel was not shown: it is quit, so no hidden instance stays behind.
+                try
+                {
+                    App.Quit();
                 }
                 catch { }
             }

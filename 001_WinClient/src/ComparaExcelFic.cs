@@ -9,6 +9,7 @@ using System.Security.Claims;
 using Newtonsoft.Json;
 using System.Globalization;
 using System.Linq;
+using System.Runtime.InteropServices;
 
 namespace WinClient
 {
@@ -142,11 +143,11 @@ namespace WinClient
                 }
                 catch (Exception ex)
                 {
-                    Win32Exception evt = ex as Win32Exception;
+                    ExternalException evt = ex as ExternalException;
                     int hr = 0;
                     if (evt == null)
                     {
-                        evt = ex.InnerException as Win32Exception;
+                        evt = ex.InnerException as ExternalException;
                     }
                     if (evt != null)
                     {
@@ -164,8 +165,8 @@ namespace WinClient
                 finally
                 {
                     // Each cleanup step has its own try, so a failing Close or release still lets
-                    // the later releases and the cursor reset run. The workbook is closed on
-                    // success as well as on failure.
+                    // the later releases and the cursor reset run. The workbook is closed and Excel
+                    // quit on success as well as on failure.
                     try
                     {
                         Book.Close();
@@ -183,6 +184,13 @@ namespace WinClient
                     try
                     {
                         releaseObject(Book);
+                    }
+                    catch (Exception)
+                    {
+                    }
+                    try
+                    {
+                        App.Quit();
                     }
                     catch (Exception)
                     {
@@ -213,6 +221,11 @@ namespace WinClient
             {
                 if (!Global.AccessToken.Equals(""))
                 {
+                    // Abrir cerró el libro: se abre de nuevo para escribirlo y guardarlo.
+                    App = new Excel.Application();
+                    Book = App.Workbooks.Open(txtArchivo.Text);
+                    foreach (Excel.Worksheet s in Book.Worksheets)
+                        if (s.Name == "Horarios") Sheet = s; else if (s.Name == "Comparada") Sheet2 = s;
                     var success = false;
                     int count = 0;
                     while (!success && count < 5)
@@ -317,28 +330,36 @@ namespace WinClient
                             apiURL += ficTxt;
                             dia = dia.AddDays(1);
                             rows = i + 1;
-                            i = Sheet.Rows.Count;
+                            if (doble) i++;
                         }
                         const int maxRows = 32767;
-                        // Blocks are 32766 rows apart. With rows = 40000, j takes the values 0 and
-                        // 32766.
-                        for (int j = 0; j < rows; j += maxRows - 1) // -1 porque la columna C no se pisa
+                        // A failed attempt is tried again, up to five; the last failure goes to the
+                        // message below.
+                        try
                         {
-                            // Rows.Count is the sheet's full grid size, not the number of used
-                            // rows. Writing goes to "Comparada" when that sheet has more than j+1
-                            // rows, and to "Horarios" otherwise.
-                            if (Sheet2.Rows.Count > j + 1)
+                            // Blocks are 32766 rows apart. With rows = 40000, j takes the values 0 and
+                            // 32766.
+                            for (int j = 0; j < rows; j += maxRows - 1) // -1 porque la columna C no se pisa
                             {
-                                UpdateTimeColumn(Sheet2, 3, j, apiURL);
+                                // Rows.Count is the sheet's full grid size, not the number of used
+                                // rows. Writing goes to "Comparada" when that sheet exists and has
+                                // more than j+1 rows, and to "Horarios" otherwise.
+                                if (Sheet2 != null && Sheet2.Rows.Count > j + 1)
+                                {
+                                    UpdateTimeColumn(Sheet2, 3, j, apiURL);
+                                }
+                                else
+                                {
+                                    UpdateTimeColumn(Sheet, 3, j, apiURL);
+                                }
                             }
-                            else
-                            {
-                                UpdateTimeColumn(Sheet, 3, j, apiURL);
-                            }
-                        }
 
-                        Book.Save();
-                        success = true;
+                            Book.Save();
+                            success = true;
+                        }
+                        catch (Exception) when (count < 5)
+                        {
+                        }
                     }
                 }
 
@@ -346,11 +367,12 @@ namespace WinClient
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message + "\n" + e.ToString());
+                MessageBox.Show(ex.Message + "\n" + ex.ToString());
             }
             finally
             {
-
+                try { Book.Close(); } catch { }
+                try { App.Quit(); } catch { }
             }
             releaseObject(Sheet);
         }
@@ -412,7 +434,7 @@ namespace WinClient
             try
             {
                 DateTime dia = (DateTime)(sheet.Cells[row, col] as Excel.Range).Value;
-                dia = new DateTime(dia.Year, dia.Day, dia.Month);
+                dia = new DateTime(dia.Year, dia.Month, dia.Day);
 
                 return dia.ToShortDateString();
             }

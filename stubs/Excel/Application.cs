@@ -24,6 +24,13 @@ namespace Microsoft.Office.Interop.Excel
         /// </summary>
         public bool Visible { get; set; }
 
+        /// <summary>
+        /// There is no Excel process to end: each workbook is let go by its own Close.
+        /// </summary>
+        public void Quit()
+        {
+        }
+
         public dynamic International { get; } = new Dictionary<XlApplicationInternational, object>
         {
             { XlApplicationInternational.xlCountryCode, 1 }
