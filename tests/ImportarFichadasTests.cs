@@ -4,6 +4,7 @@ using System.Data.Odbc;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -79,6 +80,29 @@ namespace Tests
         }
 
         [Fact]
+        public void UnaImportacionQueFallaNoSeDaPorTerminada()
+        {
+            Form form = Abrir("Gomez, Ana");
+            JObject datos = JObject.Parse(File.ReadAllText(entorno.Datos));
+            string original = datos.ToString();
+            ((JArray)datos["Fichadas"]).Add(JObject.Parse("{ 'FicId': 21, 'LegId': 11, 'FicFechora': null, 'FicFecha': '2026-12-11T00:00:00', 'FicEntsal': 'E' }"));
+            File.WriteAllText(entorno.Datos, datos.ToString());
+            try
+            {
+                Entorno.Clic(form, "BtnImportar_Click");
+                entorno.EsperarMensaje("Error importar las fichadas.");
+                Entorno.Esperar(() => Entorno.Campo<Label>(form, "LblEmpleado").Text == "Empleado");
+            }
+            finally
+            {
+                File.WriteAllText(entorno.Datos, original);
+            }
+            Entorno.En(form, form.Close);
+
+            Assert.Empty(entorno.Mensajes);
+        }
+
+        [Fact]
         public void FiltroYEmpleadoQueNoEstaEnLegajo()
         {
             Form form = Abrir("Sosa, Leo");
@@ -91,9 +115,13 @@ namespace Tests
             Assert.Empty(Consultar("SELECT * FROM FICHADA"));
             Assert.Empty(entorno.Mensajes);
 
-            // Without the filter, Perez (MobileFlags 0) is listed too.
-            Entorno.En(form, () => Entorno.Campo<CheckBox>(form, "ChkFiltro").Checked = false);
-            Entorno.Esperar(() => empleados.Items.Count == 4);
+            // Without the filter, Perez (MobileFlags 0) is listed too. Of loads that overlap, only
+            // the last one fills the list.
+            CheckBox filtro = Entorno.Campo<CheckBox>(form, "ChkFiltro");
+            Entorno.En(form, () => { filtro.Checked = false; filtro.Checked = true; filtro.Checked = false; });
+            Entorno.Esperar(() => empleados.Items.Count == 4 && form.Cursor == Cursors.Default);
+            Thread.Sleep(1000);
+            Assert.Equal(4, empleados.Items.Count);
             Entorno.En(form, form.Close);
         }
     }

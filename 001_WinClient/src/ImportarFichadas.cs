@@ -23,6 +23,7 @@ namespace WinClient
         public int usrcodigo = 0;
         public string lusrsector;
         private int empActual;
+        private int ultimaCarga;
         private HttpClient httpClient = new HttpClient();
 
         public ImportarFichadas()
@@ -50,62 +51,75 @@ namespace WinClient
 
         /// <summary>
         /// Reloads the employee list for the chosen company, replacing the Bearer token on the
-        /// shared httpClient each time. Any ticks changed by hand are reset from LegActivo.
+        /// shared httpClient each time. Any ticks changed by hand are reset from LegActivo. Only
+        /// the last load started fills the list.
         /// </summary>
         private async void comboBox1_SelectedIndexChanged(object sender, EventArgs e)
         {
             this.Cursor = Cursors.WaitCursor;
             DualComboboxItem selectedEmp = (DualComboboxItem)comboBox1.SelectedItem;
             empActual = (int)selectedEmp.Value;
+            int carga = ++ultimaCarga;
             ChkLegajos.Items.Clear();
 
-            var app = Global.PublicClientApp;
-            var accounts = await Global.PublicClientApp.GetAccountsAsync();
-            var u = new Utilities();
-
-            AuthenticationResult authResult = await app.AcquireTokenSilent(Global.ApiScopes, u.GetAccountByPolicy(accounts, Global.PolicySignUpSignIn)).ExecuteAsync();
-
-            httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", authResult.AccessToken); 
-
-            HttpResponseMessage response = await httpClient.GetAsync(Global.ApiEndpoint + "/api/Legajos?empCodigo=" + empActual.ToString());
-
-            if (response.IsSuccessStatusCode)
+            try
             {
-                string content2 = await response.Content.ReadAsStringAsync();
-                List<Legajo> legArray = JsonConvert.DeserializeObject<List<Legajo>>(content2);
-                foreach (var leg in legArray)
+                var app = Global.PublicClientApp;
+                var accounts = await Global.PublicClientApp.GetAccountsAsync();
+                var u = new Utilities();
+
+                AuthenticationResult authResult = await app.AcquireTokenSilent(Global.ApiScopes, u.GetAccountByPolicy(accounts, Global.PolicySignUpSignIn)).ExecuteAsync();
+
+                httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", authResult.AccessToken); 
+
+                HttpResponseMessage response = await httpClient.GetAsync(Global.ApiEndpoint + "/api/Legajos?empCodigo=" + empActual.ToString());
+
+                if (response.IsSuccessStatusCode)
                 {
-                    MultiCheckedListBoxItem item = new MultiCheckedListBoxItem();
-                    item.Id = leg.LegId;
-                    item.Text = leg.LegApynom.Trim();
-                    item.Value = leg.LegLegajo;
-                    item.Value2 = leg.LegDocum;
-                    // The initial tick comes from LegActivo being exactly "SI".
-                    item.Checked = leg.LegActivo == "SI" ? CheckState.Checked : CheckState.Unchecked;
-                    if (ChkFiltro.Checked)
+                    string content2 = await response.Content.ReadAsStringAsync();
+                    // A later load (another company, or the filter) owns the list now.
+                    if (carga != ultimaCarga)
+                        return;
+                    List<Legajo> legArray = JsonConvert.DeserializeObject<List<Legajo>>(content2);
+                    foreach (var leg in legArray)
                     {
-                        int tarHuellaa;
-                        // A MobileFlags value that is empty or not numeric counts as 0. With the
-                        // filter on, only employees with a MobileID, positive flags and an email
-                        // are listed.
-                        tarHuellaa = (int.TryParse(leg.MobileFlags, out tarHuellaa) ? tarHuellaa : 0);
-                        if (!string.IsNullOrEmpty(leg.MobileID) && tarHuellaa > 0 && !string.IsNullOrEmpty(leg.TarEmail))
+                        MultiCheckedListBoxItem item = new MultiCheckedListBoxItem();
+                        item.Id = leg.LegId;
+                        item.Text = leg.LegApynom.Trim();
+                        item.Value = leg.LegLegajo;
+                        item.Value2 = leg.LegDocum;
+                        // The initial tick comes from LegActivo being exactly "SI".
+                        item.Checked = leg.LegActivo == "SI" ? CheckState.Checked : CheckState.Unchecked;
+                        if (ChkFiltro.Checked)
+                        {
+                            int tarHuellaa;
+                            // A MobileFlags value that is empty or not numeric counts as 0. With the
+                            // filter on, only employees with a MobileID, positive flags and an email
+                            // are listed.
+                            tarHuellaa = (int.TryParse(leg.MobileFlags, out tarHuellaa) ? tarHuellaa : 0);
+                            if (!string.IsNullOrEmpty(leg.MobileID) && tarHuellaa > 0 && !string.IsNullOrEmpty(leg.TarEmail))
+                            {
+                                ChkLegajos.Items.Add(item);
+                                // This raises ChkLegajos_ItemCheck. After Items.Clear no row is
+                                // selected, so the handler leaves item.Checked as set above.
+                                ChkLegajos.SetItemCheckState(ChkLegajos.Items.Count - 1, item.Checked);
+                            }
+                        }
+                        else
                         {
                             ChkLegajos.Items.Add(item);
-                            // This raises ChkLegajos_ItemCheck. After Items.Clear no row is
-                            // selected, so the handler leaves item.Checked as set above.
                             ChkLegajos.SetItemCheckState(ChkLegajos.Items.Count - 1, item.Checked);
                         }
                     }
-                    else
-                    {
-                        ChkLegajos.Items.Add(item);
-                        ChkLegajos.SetItemCheckState(ChkLegajos.Items.Count - 1, item.Checked);
-                    }
                 }
+                else
+                    MessageBox.Show("Error al contactarse con el servidor de Bot For Jobs: " + response.ReasonPhrase);
             }
-            else
-                MessageBox.Show("Error al contactarse con el servidor de Bot For Jobs: " + response.ReasonPhrase);
+            catch (Exception ex)
+            {
+                // No token or no server: the user is told, and the screen stays open.
+                MessageBox.Show("Error al contactarse con el servidor de Bot For Jobs: " + ex.Message);
+            }
             this.Cursor = Cursors.Default;
         }
 
@@ -258,6 +272,7 @@ namespace WinClient
                             }
                             PbGeneral.Value += 1;
                         }
+                        MessageBox.Show("El proceso ha finalizado con éxito.");
                     }
                     catch (Exception ex)
                     {
@@ -266,8 +281,7 @@ namespace WinClient
                     finally
                     {
                         // The finally block runs on every exit, including the early return above
-                        // and after the catch.
-                        MessageBox.Show("El proceso ha finalizado con éxito.");
+                        // and after the catch; success was told only when every employee was done.
                         PbGeneral.Value = 0;
                         PbEmpleado.Value = 0;
                         LblEmpleado.Text = "Empleado";
@@ -341,7 +355,7 @@ namespace WinClient
                             }
                             PbGeneral.Value += 1;
                         }
-
+                        MessageBox.Show("El proceso ha finalizado con éxito.");
                     }
                     catch (Exception ex)
                     {
@@ -349,7 +363,6 @@ namespace WinClient
                     }
                     finally
                     {
-                        MessageBox.Show("El proceso ha finalizado con éxito.");
                         PbGeneral.Value = 0;
                         PbEmpleado.Value = 0;
                         LblEmpleado.Text = "Empleado";
@@ -366,7 +379,7 @@ namespace WinClient
         private async Task<List<Fichada>> GetFichadas(string accessToken, int legid, int ultficid)
         {
             this.Cursor = Cursors.WaitCursor;
-            HttpClient _httpClient = new HttpClient();
+            HttpClient _httpClient = httpClient;
             List<Fichada> ficArray = new List<Fichada>();
 
             _httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
