@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
+using WinClient;
 using Xunit;
 
 namespace Tests
@@ -24,6 +26,33 @@ namespace Tests
 
             Assert.Equal(new[] { "Empresa Test", "Otra Empresa" }, empresas.Items.Cast<object>().Select(e => e.ToString()));
             Entorno.Esperar(() => Entorno.Campo<CheckedListBox>(form, "ChkLegajos").Items.Count == 3);
+            Entorno.En(form, form.Close);
+        }
+
+        /// <summary>
+        /// With the cloud API gone, choosing another company tells the user, and the screen stays
+        /// open and usable.
+        /// </summary>
+        [Theory]
+        [InlineData("GeneraExcelFic", "checkedListBox1")]
+        [InlineData("ImportarFichadas", "ChkLegajos")]
+        public void SinServidorLaPantallaAvisaYSigue(string pantalla, string lista)
+        {
+            Form form = entorno.Iniciar(pantalla);
+            Entorno.Esperar(() => Entorno.Campo<CheckedListBox>(form, lista).Items.Count > 0);
+            FieldInfo endpoint = typeof(GeneraExcelFic).Assembly.GetType("WinClient.Global").GetField("ApiEndpoint");
+            object api = endpoint.GetValue(null);
+            endpoint.SetValue(null, "http://127.0.0.1:9");
+            try
+            {
+                Entorno.En(form, () => Entorno.Campo<ComboBox>(form, "comboBox1").SelectedIndex = 1);
+                entorno.EsperarMensaje("Error al contactarse con el servidor de Bot For Jobs: ");
+            }
+            finally
+            {
+                endpoint.SetValue(null, api);
+            }
+            Entorno.Esperar(() => form.Cursor == Cursors.Default);
             Entorno.En(form, form.Close);
         }
 

@@ -36,6 +36,7 @@ namespace WinClient
         private System.Windows.Forms.CheckBox checkBox1;
 
         HttpClient httpClient = new HttpClient();
+        int ultimaCarga;
 
         private System.ComponentModel.IContainer components = null;
 
@@ -77,50 +78,62 @@ namespace WinClient
             DualComboboxItem selectedEmp = (DualComboboxItem)comboBox1.SelectedItem;
             int empActual = (int)selectedEmp.Value;
 
-            // Reset data
+            // Reset data. Only the last load started fills the list.
+            int carga = ++ultimaCarga;
             checkedListBox1.Items.Clear();
 
             #region GET
 
-            IPublicClientApplication app = Global.PublicClientApp;
-            var accounts = await Global.PublicClientApp.GetAccountsAsync();
-
-
-            Utilidades.Utilities u = new Utilidades.Utilities();
-
-            var authResult = await app.AcquireTokenSilent(Global.ApiScopes, u.GetAccountByPolicy(accounts, Global.PolicySignUpSignIn)).ExecuteAsync();
-
-            // The token is set on the shared client's default headers. MakeExcel_Click sends its
-            // category request without acquiring a token, so it depends on this header.
-            httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", authResult.AccessToken);
-            HttpResponseMessage response = await httpClient.GetAsync(Global.ApiEndpoint + "/api/Legajos?empCodigo=" + empActual.ToString());
-
-
-
-            if (response.IsSuccessStatusCode)
+            try
             {
-                string response_string = await response.Content.ReadAsStringAsync();
-                List<Legajo> legArray = JsonConvert.DeserializeObject<List<Legajo>>(response_string);
+                IPublicClientApplication app = Global.PublicClientApp;
+                var accounts = await Global.PublicClientApp.GetAccountsAsync();
 
-                foreach (Legajo leg in legArray)
+
+                Utilidades.Utilities u = new Utilidades.Utilities();
+
+                var authResult = await app.AcquireTokenSilent(Global.ApiScopes, u.GetAccountByPolicy(accounts, Global.PolicySignUpSignIn)).ExecuteAsync();
+
+                // The token is set on the shared client's default headers. MakeExcel_Click sends its
+                // category request without acquiring a token, so it depends on this header.
+                httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", authResult.AccessToken);
+                HttpResponseMessage response = await httpClient.GetAsync(Global.ApiEndpoint + "/api/Legajos?empCodigo=" + empActual.ToString());
+
+
+
+                if (response.IsSuccessStatusCode)
                 {
-                    MultiCheckedListBoxItem item = new MultiCheckedListBoxItem();
-                    item.Id = leg.LegId;
-                    item.Text = leg.LegApynom.Trim();
-                    item.Value = leg.LegLegajo;
-                    item.Value2 = leg.CatCodigo;
-                    // Employees marked active start checked.
-                    item.Checked = (leg.LegActivo == "SI") ? CheckState.Checked : CheckState.Unchecked;
+                    string response_string = await response.Content.ReadAsStringAsync();
+                    // A later load owns the list now.
+                    if (carga != ultimaCarga)
+                        return;
+                    List<Legajo> legArray = JsonConvert.DeserializeObject<List<Legajo>>(response_string);
 
-                    checkedListBox1.Items.Add(item);
-                    // The list was just cleared, so SelectedIndex is -1 here and the ItemCheck
-                    // handler leaves item.Checked as set above.
-                    checkedListBox1.SetItemCheckState(checkedListBox1.Items.Count - 1, item.Checked);
+                    foreach (Legajo leg in legArray)
+                    {
+                        MultiCheckedListBoxItem item = new MultiCheckedListBoxItem();
+                        item.Id = leg.LegId;
+                        item.Text = leg.LegApynom.Trim();
+                        item.Value = leg.LegLegajo;
+                        item.Value2 = leg.CatCodigo;
+                        // Employees marked active start checked.
+                        item.Checked = (leg.LegActivo == "SI") ? CheckState.Checked : CheckState.Unchecked;
+
+                        checkedListBox1.Items.Add(item);
+                        // The list was just cleared, so SelectedIndex is -1 here and the ItemCheck
+                        // handler leaves item.Checked as set above.
+                        checkedListBox1.SetItemCheckState(checkedListBox1.Items.Count - 1, item.Checked);
+                    }
+                }
+                else
+                {
+                    MessageBox.Show("Error al contactarse con el servidor de Bot For Jobs: " + response.ReasonPhrase);
                 }
             }
-            else
+            catch (Exception ex)
             {
-                MessageBox.Show("Error al contactarse con el servidor de Bot For Jobs: " + response.ReasonPhrase);
+                // No token or no server: the user is told, and the screen stays open.
+                MessageBox.Show("Error al contactarse con el servidor de Bot For Jobs: " + ex.Message);
             }
             #endregion
 
@@ -172,6 +185,7 @@ namespace WinClient
             if (Desde.Value > Hasta.Value)
             {
                 MessageBox.Show("Período incorrecto");
+                this.Cursor = Cursors.Default;
                 goto Retorno;
             }
 
@@ -181,6 +195,7 @@ namespace WinClient
             if (Desde.Value.AddDays(30) < Hasta.Value)
             {
                 MessageBox.Show("El período a generar no puede tener mas de 31 días");
+                this.Cursor = Cursors.Default;
                 goto Retorno;
             }
 
@@ -328,10 +343,10 @@ namespace WinClient
             catch (Exception ex)
             {
                 int errCode = 0;
-                if (ex as Win32Exception != null)
-                    errCode = (ex as Win32Exception).ErrorCode;
-                else if ((ex.InnerException as Win32Exception) != null)
-                    errCode = (ex.InnerException as Win32Exception).ErrorCode;
+                if (ex as ExternalException != null)
+                    errCode = (ex as ExternalException).ErrorCode;
+                else if ((ex.InnerException as ExternalException) != null)
+                    errCode = (ex.InnerException as ExternalException).ErrorCode;
 
                 if (errCode == -2147352565)
                     System.Windows.Forms.MessageBox.Show("ERROR: Nombre de hoja incorrecto.\n", "Generar planilla.", MessageBoxButtons.OK, MessageBoxIcon.Error);
