@@ -221,7 +221,7 @@ namespace WinClient
             {
                 if (!Global.AccessToken.Equals(""))
                 {
-                    // Abrir cerró el libro: se abre de nuevo para escribirlo y guardarlo.
+                    // Abrir closed the workbook: it is opened again, to be written and saved.
                     App = new Excel.Application();
                     Book = App.Workbooks.Open(txtArchivo.Text);
                     foreach (Excel.Worksheet s in Book.Worksheets)
