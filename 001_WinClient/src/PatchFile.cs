@@ -45,6 +45,7 @@ namespace WinClient
             local_file = new System.IO.FileInfo(Application.ExecutablePath).Name;
             path = Application.StartupPath;
             if (!path.EndsWith("\\")) path = path + "\\";
+            Environment.CurrentDirectory = path; // the patch files are written, renamed and started here
 
             // Setup Application Window Style
 
@@ -70,7 +71,6 @@ namespace WinClient
                     files_to_replace.Add(new PatchFile("http://beta.game.example:4901/game/WinClient.dat", "WinClient.exe", "updated tools"));
                     try
                     {
-                        was_updated = false;
                         if (MessageBox.Show("This application contains an update that replaces the Internet Explorer display control with a native Flash Player control. \n\nThe patcher will download the appropriate support files now - this process should take less than a minute. Do you want to start the download now?", "Updated Patcher", MessageBoxButtons.OKCancel) == DialogResult.OK)
                         {
                             DialogResult ok = (new formPatch()).ShowDialog();
@@ -256,7 +256,7 @@ namespace WinClient
                 {
                     try
                     {
-                        var contentStream = new StreamReader(downloader.OpenRead(new Uri("http://www.game.example/about/ugchecksum/" + current_download.local_file)));
+                        var contentStream = new StreamReader(downloader.OpenRead(new Uri("https://www.game.example/about/ugchecksum/" + current_download.local_file)));
                         remote_checksum = contentStream.ReadLine();
                         contentStream.Close();
                     }

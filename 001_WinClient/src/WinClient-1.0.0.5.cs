@@ -25,7 +25,7 @@ namespace WinClient
 
         public string ReadRemainingString()
         { 
-            UInt16 length = (UInt16)(BaseStream.Length - BaseStream.Position);
+            int length = (int)(BaseStream.Length - BaseStream.Position);
             if (length == 0) return "";
 
             byte[] bytes = new byte[length];
