@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using ClosedXML.Excel;
 using Microsoft.Office.Interop.Excel;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Tests
@@ -104,19 +103,9 @@ namespace Tests
 
             // Doble turno: the server fails on Gomez (a punch of hers has no time); Perez, on the two
             // rows after hers, works 08:00-12:00 and 14:20-18:00 against 08:00-12:00 and 14:00-18:00.
-            string original = File.ReadAllText(entorno.Datos);
-            JObject datos = JObject.Parse(original);
-            ((JArray)datos["Fichadas"]).Add(JObject.Parse("{ 'FicId': 30, 'LegId': 11, 'FicFechora': '', 'FicFecha': '2026-12-01T00:00:00' }"));
-            File.WriteAllText(entorno.Datos, datos.ToString());
-            string doble;
-            try
-            {
-                doble = Comparar(Desde, true, new[] { "Gomez, Ana", "Perez, Juan" }, new[,] { { "08:00", "12:00" }, { "14:00", "18:00" }, { "08:00", "12:00" }, { "14:00", "18:00" } });
-            }
-            finally
-            {
-                File.WriteAllText(entorno.Datos, original);
-            }
+            string doble = null;
+            entorno.ConFichada("{ 'FicId': 30, 'LegId': 11, 'FicFechora': '', 'FicFecha': '2026-12-01T00:00:00' }", () =>
+                doble = Comparar(Desde, true, new[] { "Gomez, Ana", "Perez, Juan" }, new[,] { { "08:00", "12:00" }, { "14:00", "18:00" }, { "08:00", "12:00" }, { "14:00", "18:00" } }));
             entorno.EsperarMensaje("Error al contactarse con el servidor de ZentaDor: Internal Server Error");
             using (XLWorkbook libro = new XLWorkbook(doble))
             {

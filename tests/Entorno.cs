@@ -8,6 +8,7 @@ using System.Net.Http;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using Newtonsoft.Json.Linq;
 using WinClient;
 using Xunit;
 
@@ -62,6 +63,25 @@ namespace Tests
             fin = true;
             api.Kill();
             File.Delete(Datos);
+        }
+
+        /// <summary>
+        /// Runs accion while the API's data holds one more punch, then puts the data back.
+        /// </summary>
+        public void ConFichada(string fichada, Action accion)
+        {
+            string original = File.ReadAllText(Datos);
+            JObject datos = JObject.Parse(original);
+            ((JArray)datos["Fichadas"]).Add(JObject.Parse(fichada));
+            File.WriteAllText(Datos, datos.ToString());
+            try
+            {
+                accion();
+            }
+            finally
+            {
+                File.WriteAllText(Datos, original);
+            }
         }
 
         public static Process Ejecutar(string programa, string argumentos)

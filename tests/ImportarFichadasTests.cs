@@ -83,20 +83,12 @@ namespace Tests
         public void UnaImportacionQueFallaNoSeDaPorTerminada()
         {
             Form form = Abrir("Gomez, Ana");
-            JObject datos = JObject.Parse(File.ReadAllText(entorno.Datos));
-            string original = datos.ToString();
-            ((JArray)datos["Fichadas"]).Add(JObject.Parse("{ 'FicId': 21, 'LegId': 11, 'FicFechora': null, 'FicFecha': '2026-12-11T00:00:00', 'FicEntsal': 'E' }"));
-            File.WriteAllText(entorno.Datos, datos.ToString());
-            try
+            entorno.ConFichada("{ 'FicId': 21, 'LegId': 11, 'FicFechora': null, 'FicFecha': '2026-12-11T00:00:00', 'FicEntsal': 'E' }", () =>
             {
                 Entorno.Clic(form, "BtnImportar_Click");
                 entorno.EsperarMensaje("Error importar las fichadas.");
                 Entorno.Esperar(() => Entorno.Campo<Label>(form, "LblEmpleado").Text == "Empleado");
-            }
-            finally
-            {
-                File.WriteAllText(entorno.Datos, original);
-            }
+            });
             Entorno.En(form, form.Close);
 
             Assert.Empty(entorno.Mensajes);
