@@ -94,7 +94,12 @@ namespace Tests
 
         public static object Global(string campo)
         {
-            return typeof(GeneraExcelFic).Assembly.GetType("WinClient.Global").GetField(campo).GetValue(null);
+            return CampoGlobal(campo).GetValue(null);
+        }
+
+        public static FieldInfo CampoGlobal(string campo)
+        {
+            return typeof(GeneraExcelFic).Assembly.GetType("WinClient.Global").GetField(campo);
         }
 
         /// <summary>

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using WinClient;
 using Xunit;
 
 namespace Tests
@@ -40,7 +39,7 @@ namespace Tests
         {
             Form form = entorno.Iniciar(pantalla);
             Entorno.Esperar(() => Entorno.Campo<CheckedListBox>(form, lista).Items.Count > 0);
-            FieldInfo endpoint = typeof(GeneraExcelFic).Assembly.GetType("WinClient.Global").GetField("ApiEndpoint");
+            FieldInfo endpoint = Entorno.CampoGlobal("ApiEndpoint");
             object api = endpoint.GetValue(null);
             endpoint.SetValue(null, "http://127.0.0.1:9");
             try
