@@ -20,7 +20,7 @@ namespace Tests
     /// What WinClient needs to run in this process: the test folder as current directory (the
     /// workbooks and fichadas.mdb go there), a signed-in user, and the cloud API stand-in serving a copy
     /// of datos.json. It closes every MessageBox, keeping its text, and answers an OpenFileDialog
-    /// with Archivo.
+    /// with Archivo in Archivo's folder: Mono's dialog opens in the last folder it kept, which may be gone.
     /// </summary>
     public sealed class Entorno : IDisposable
     {
@@ -201,7 +201,7 @@ namespace Tests
                         string archivo = Archivo;
                         f.BeginInvoke(new Action(() =>
                         {
-                            Campo<ComboBox>(dialogo, "fileNameComboBox").Text = archivo;
+                            typeof(FileDialog).GetMethod("SetFileAndDirectory", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialogo, new object[] { archivo });
                             Campo<Button>(dialogo, "openSaveButton").PerformClick();
                         }));
                     }
