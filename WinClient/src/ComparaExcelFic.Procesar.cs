@@ -32,8 +32,6 @@ namespace WinClient
 
                 Book = App.Workbooks.Open(txtArchivo.Text, 0, false, 5, "WORKBOOK_PASSWORD", "WORKBOOK_PASSWORD", true, Microsoft.Office.Interop.Excel.XlPlatform.xlWindows, "", true, false, 0, true, false, false);
 
-                Sheets xlsheets = Book.Worksheets;
-
                 // Sheets are picked by exact name. If one is absent, its field keeps the value it
                 // held before this click.
                 foreach (Worksheet Item in Book.Worksheets)
@@ -150,18 +148,17 @@ namespace WinClient
                                 // range has no entry, and the catch block then closes the workbook
                                 // without reaching the Save below.
                                 var fregDia = resumenDiario.Where(rd => rd.Fecha == fecha).First();
-                                int Registros = (int)fregDia.Registros;
 
                                 // 1900-01-01 stands in for a missing time. Everything below tests
                                 // Year > 1900 or Year == 1900 instead of HasValue.
-                                DateTime entra = (DateTime)(fregDia.Entra.HasValue ? (DateTime)fregDia.Entra : new DateTime(1900, 1, 1));
-                                DateTime sal = (DateTime)(fregDia.Sale.HasValue ? (DateTime)fregDia.Sale : new DateTime(1900, 1, 1));
+                                DateTime entra = fregDia.Entra.HasValue ? (DateTime)fregDia.Entra : new DateTime(1900, 1, 1);
+                                DateTime sal = fregDia.Sale.HasValue ? (DateTime)fregDia.Sale : new DateTime(1900, 1, 1);
 
-                                DateTime entra0 = (DateTime)(fregDia.Entra1.HasValue ? (DateTime)fregDia.Entra1 : new DateTime(1900, 1, 1));
-                                DateTime sal0 = (DateTime)(fregDia.Sale1.HasValue ? (DateTime)fregDia.Sale1 : new DateTime(1900, 1, 1));
+                                DateTime entra0 = fregDia.Entra1.HasValue ? (DateTime)fregDia.Entra1 : new DateTime(1900, 1, 1);
+                                DateTime sal0 = fregDia.Sale1.HasValue ? (DateTime)fregDia.Sale1 : new DateTime(1900, 1, 1);
 
-                                DateTime entra1 = (DateTime)(fregDia.Entra2.HasValue ? (DateTime)fregDia.Entra2 : new DateTime(1900, 1, 1));
-                                DateTime sal1 = (DateTime)(fregDia.Sale2.HasValue ? (DateTime)fregDia.Sale2 : new DateTime(1900, 1, 1));
+                                DateTime entra1 = fregDia.Entra2.HasValue ? (DateTime)fregDia.Entra2 : new DateTime(1900, 1, 1);
+                                DateTime sal1 = fregDia.Sale2.HasValue ? (DateTime)fregDia.Sale2 : new DateTime(1900, 1, 1);
 
                                 #region labels
                                 if (!doble)
@@ -182,10 +179,10 @@ namespace WinClient
                                 // the same row and column give the scheduled time for that cell.
                                 // The second-shift times come from row i + 1 only when doble;
                                 // otherwise they take the 1900 sentinel.
-                                DateTime hentra = (DateTime)(GetDatetimeCell(Sheet, fecha, i, j).HasValue ? (DateTime)GetDatetimeCell(Sheet, fecha, i, j) : new DateTime(1900, 1, 1));
-                                DateTime hsal = (DateTime)(GetDatetimeCell(Sheet, fecha, i, j + 1).HasValue ? (DateTime)GetDatetimeCell(Sheet, fecha, i, j + 1) : new DateTime(1900, 1, 1));
-                                DateTime hentra0 = (DateTime)((doble && GetDatetimeCell(Sheet, fecha, i + 1, j).HasValue) ? (DateTime)GetDatetimeCell(Sheet, fecha, i + 1, j) : new DateTime(1900, 1, 1));
-                                DateTime hsal0 = (DateTime)((doble && GetDatetimeCell(Sheet, fecha, i + 1, j + 1).HasValue) ? (DateTime)GetDatetimeCell(Sheet, fecha, i + 1, j + 1) : new DateTime(1900, 1, 1));
+                                DateTime hentra = GetDatetimeCell(Sheet, fecha, i, j).HasValue ? (DateTime)GetDatetimeCell(Sheet, fecha, i, j) : new DateTime(1900, 1, 1);
+                                DateTime hsal = GetDatetimeCell(Sheet, fecha, i, j + 1).HasValue ? (DateTime)GetDatetimeCell(Sheet, fecha, i, j + 1) : new DateTime(1900, 1, 1);
+                                DateTime hentra0 = (doble && GetDatetimeCell(Sheet, fecha, i + 1, j).HasValue) ? (DateTime)GetDatetimeCell(Sheet, fecha, i + 1, j) : new DateTime(1900, 1, 1);
+                                DateTime hsal0 = (doble && GetDatetimeCell(Sheet, fecha, i + 1, j + 1).HasValue) ? (DateTime)GetDatetimeCell(Sheet, fecha, i + 1, j + 1) : new DateTime(1900, 1, 1);
                                 // A day is evaluated only when both scheduled times exist. Without
                                 // them, any recorded punch is tagged "SIN TURNO" instead of being
                                 // judged.

@@ -104,8 +104,8 @@ namespace WinClient
                     // A1 must hold a number and B1 text. If either is missing, or if there is no
                     // "Horarios" sheet, an exception goes to the catch below and the Compare
                     // button stays disabled.
-                    double colect = (Double)(Sheet.Cells[1, 1] as Excel.Range).Value;
-                    string supplier = (string)(Sheet.Cells[1, 2] as Excel.Range).Value;
+                    double empCodigo = (Double)(Sheet.Cells[1, 1] as Excel.Range).Value;
+                    string empDescrip = (string)(Sheet.Cells[1, 2] as Excel.Range).Value;
 
                     string tipo = (string)(Sheet.Cells[2, 2] as Excel.Range).Value;
                     // In DOBLE mode each day takes two rows: the outbound leg on row i and the
@@ -116,7 +116,7 @@ namespace WinClient
                     textDesde.Text = GetDateCell(Sheet, 1, 5);
                     textHasta.Text = GetDateCell(Sheet, 1, 6);
 
-                    textEmpresa.Text = colect.ToString() + " - " + supplier.ToString().Trim() ;
+                    textEmpresa.Text = empCodigo.ToString() + " - " + empDescrip.Trim() ;
 
                     cantLegs = 0;
                     // Shift rows start at row 4. Setting i to Rows.Count ends the loop. Counting
@@ -211,7 +211,6 @@ namespace WinClient
         private void btnImportar_Click(object sender, EventArgs e)
         {
             this.pbAvance.Value = 0;
-            string colores = "";
             DateTime desde = DateTime.Parse(this.textDesde.Text);
             DateTime hasta = DateTime.Parse(this.textHasta.Text);
             // Relies on the "<number> - <name>" text written when the file was opened. If that

@@ -161,9 +161,7 @@ namespace WinClient
         {
             List<Categor> CategorList = new List<Categor>();
 
-            DualComboboxItem selectedEmp = (DualComboboxItem)comboBox1.SelectedItem;
             DualComboboxItem dc = (DualComboboxItem)comboBox1.SelectedItem;
-            MultiCheckedListBoxItem item2 = new MultiCheckedListBoxItem();
 
             HttpResponseMessage response = null;
 
@@ -175,7 +173,7 @@ namespace WinClient
             String vlookup = "VLOOKUP";
             Boolean doble = (checkBox1.Checked == true) ? true : false;
             int conf = 1;
-            int empCodigo = (int)selectedEmp.Value;
+            int empCodigo = (int)dc.Value;
             // The company name with spaces replaced, then both dates. For example, "Empresa Uno"
             // gives "Empresa_Uno_yyyy_MM_dd_AL_yyyy_MM_dd".
             string filename = dc.Text.Replace(" ", "_") + "_" + Desde.Value.ToString("yyyy_MM_dd") + "_AL_" + Hasta.Value.ToString("yyyy_MM_dd");
@@ -460,7 +458,7 @@ namespace WinClient
                 if (item.Checked == CheckState.Checked)
                 {
                     Sheet.Cells[j, 1] = item.Id;
-                    Sheet.Cells[j, 2] = (object)item.Value;
+                    Sheet.Cells[j, 2] = item.Value;
                     Sheet.Cells[j, 3] = item.Text.Trim().ToUpper();
                     // Column 69 is BQ and holds the category code that the NIVEL formula in column
                     // D looks up. A null code is written as "0" so it matches the blank row 2 of

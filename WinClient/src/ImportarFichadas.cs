@@ -92,12 +92,12 @@ namespace WinClient
                         item.Checked = leg.LegActivo == "SI" ? CheckState.Checked : CheckState.Unchecked;
                         if (ChkFiltro.Checked)
                         {
-                            int tarHuellaa;
+                            int mobileFlags;
                             // A MobileFlags value that is empty or not numeric counts as 0. With the
                             // filter on, only employees with a MobileID, positive flags and an email
                             // are listed.
-                            tarHuellaa = (int.TryParse(leg.MobileFlags, out tarHuellaa) ? tarHuellaa : 0);
-                            if (!string.IsNullOrEmpty(leg.MobileID) && tarHuellaa > 0 && !string.IsNullOrEmpty(leg.TarEmail))
+                            mobileFlags = (int.TryParse(leg.MobileFlags, out mobileFlags) ? mobileFlags : 0);
+                            if (!string.IsNullOrEmpty(leg.MobileID) && mobileFlags > 0 && !string.IsNullOrEmpty(leg.TarEmail))
                             {
                                 ChkLegajos.Items.Add(item);
                                 // This raises ChkLegajos_ItemCheck. After Items.Clear no row is
@@ -379,12 +379,11 @@ namespace WinClient
         private async Task<List<Fichada>> GetFichadas(string accessToken, int legid, int ultficid)
         {
             this.Cursor = Cursors.WaitCursor;
-            HttpClient _httpClient = httpClient;
             List<Fichada> ficArray = new List<Fichada>();
 
-            _httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
+            httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
 
-            HttpResponseMessage response = await _httpClient.GetAsync(Global.ApiEndpoint + "/api/Fichadas?legId=" + legid.ToString().Trim() + "&ficId=" + ultficid.ToString().Trim());
+            HttpResponseMessage response = await httpClient.GetAsync(Global.ApiEndpoint + "/api/Fichadas?legId=" + legid.ToString().Trim() + "&ficId=" + ultficid.ToString().Trim());
 
             if (response.IsSuccessStatusCode)
             {

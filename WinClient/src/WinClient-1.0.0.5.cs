@@ -28,15 +28,13 @@ namespace WinClient
             int length = (int)(BaseStream.Length - BaseStream.Position);
             if (length == 0) return "";
 
-            byte[] bytes = new byte[length];
-            bytes = ReadBytes(length);
+            byte[] bytes = ReadBytes(length);
             return System.Text.Encoding.UTF8.GetString(bytes);
         }
 
         public string ReadString(int bytes)
         {
-            byte[] x = new byte[bytes];
-            x = ReadBytes(bytes);
+            byte[] x = ReadBytes(bytes);
             return System.Text.Encoding.UTF8.GetString(x); 
         }
     }
